@@ -96,4 +96,12 @@ internal static partial class MenuPatches
 			(item is not DataFeedGroup || !names.Contains(item.ItemKey)) &&
 			(item.GroupingParameters is not { Count: > 0 } parameters || !names.Contains(parameters[0])));
 	}
+
+	private static void AfterCategory(SettingCategoryInfo info, ref DataFeedItem __result)
+	{
+		// The category leaves the root only when nothing in it would stay visible.
+		if (info.Name == Category && CategoryTypes().All(hiddenTypes.Contains)) {
+			__result = null;
+		}
+	}
 }
