@@ -40,7 +40,7 @@ public sealed class Plugin : BasePlugin
 	}
 }
 
-internal static partial class MenuPatches
+internal static class MenuPatches
 {
 	private const string Category = "ResoniteModLoader";
 
